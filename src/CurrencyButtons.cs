@@ -1,6 +1,5 @@
 using Core.Debugging;
 using Core.Events;
-using Core.Logic.Data;
 using Core.Utils;
 using DrawItServerObject;
 using Kanga;

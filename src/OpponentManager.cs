@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Core.Utils;
-using Evrario.Market;
+using Kanga.Market;
 using UnityEngine;
 using DrawItGameSettings = DrawItServerObject.DrawItGameSettings;
 
@@ -203,9 +203,9 @@ public class OpponentManager : BaseBehaviour
     private class AIRandomCharactorSelection
     {
         public float weight;
-        public EvrarioObjects.InventoryItem inventoryItem;
+        public KangaObjects.InventoryItem inventoryItem;
 
-        public AIRandomCharactorSelection(float _weight, EvrarioObjects.InventoryItem _item)
+        public AIRandomCharactorSelection(float _weight, KangaObjects.InventoryItem _item)
         {
             weight = _weight;
             inventoryItem = _item;

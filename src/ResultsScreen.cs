@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Evrario;
-using EvrarioObjects;
-using Evrario.Market;
+using Kanga;
+using KangaObjects;
+using Kanga.Market;
 using Core.Localisation;
 using Core.Utils;
 using Core.XP;

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class DrawingGuess
+{
+	public string name;
+	public float prob;
+}
