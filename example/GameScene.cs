@@ -109,7 +109,7 @@ public class GameScene
 	}
 
 	/// <summary>
-	/// Touches the drawing area along each stroke, a frame a stroke.
+	/// Touches the drawing area along each stroke.
 	/// </summary>
 	public void Draw( string word )
 	{
@@ -121,7 +121,6 @@ public class GameScene
 				DrawingArea.OnDrag( new PointerEventData { position = point } );
 			}
 			DrawingArea.OnPointerUp( new PointerEventData { position = stroke.Last() } );
-			Engine.Frame();
 		}
 	}
 

@@ -45,7 +45,7 @@ public static class Program
 		Console.WriteLine( "Player score: " + scene.PlayerScore.m_currentScoreText.text + "; ribbon: " + Words( scene ) );
 
 		DrawingDataParse.WordPair pair = DrawingDataParse.Instance.GetWordPair( 1 );
-		string wrong = GameScene.SHAPES.Keys.First( w => w != pair.word1 && w != pair.word2 );
+		string wrong = GameScene.SHAPES.Keys.Last( w => w != pair.word1 && w != pair.word2 );
 		scene.DrawAndWait( wrong );
 		Console.WriteLine( "Drew a " + wrong + ": robot says: " + scene.Robot.m_guessText.text );
 		scene.RobotSpeaks();
@@ -60,7 +60,7 @@ public static class Program
 		scene.Draw( "line" );
 		scene.Canvas.OnClearPressed();
 		Engine.Run( 0.5f );
-		Console.WriteLine( "Clear pressed: clears used: " + GameScreen.ANALYTICS_CLEARS_USED + ", robot says: " + scene.Robot.m_guessText.text );
+		Console.WriteLine( "Clear pressed: clears used: " + GameScreen.ANALYTICS_CLEARS_USED + ", robot: " + scene.Robot.m_uiAnimator.CurrentAnimation );
 
 		Engine.Run( DrawItGameSettingsManager.Instance.GetGameSettings().gameplay.gameDuration / 1000f );
 		Console.WriteLine( "Time up: " + scene.TimeUp.gameObject.activeSelf + "; opponents: " + string.Join( ", ", scene.OpponentScores.Select( s => s.m_toScoreText.text ) ) );

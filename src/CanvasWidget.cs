@@ -152,7 +152,7 @@ public class CanvasWidget : MonoBehaviour
 	private IEnumerator TryShowFlash()
 	{
 		DrawItGameSettings settings = DrawItGameSettingsManager.Instance.GetGameSettings();
-		yield return new WaitForSeconds((float)(settings.gameplay.skipFlashTimer / 1000));
+		yield return new WaitForSeconds(settings.gameplay.skipFlashTimer / 1000f);
 		m_currencyButtons.TryShowSkipFlash();
 		m_skipbuttonFlash = StartCoroutine(TryShowFlash());
 	}

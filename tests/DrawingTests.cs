@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,12 +13,12 @@ public class DrawingTests : EngineTest
 	{
 		GameScene.CreateConnector();
 		m_scene = GameScene.Build();
-		m_scene.PlayIntro();
 	}
 
 	[Fact]
 	public void DrawingTheWordScoresAndBringsTheNextPair()
 	{
+		m_scene.PlayIntro();
 		m_scene.DrawAndWait( "square" );
 		Assert.Equal( "Square?", m_scene.Robot.m_guessText.text );
 		Assert.Equal( "Predict", m_scene.Robot.m_uiAnimator.CurrentAnimation );
@@ -34,5 +33,62 @@ public class DrawingTests : EngineTest
 		Assert.Equal( "Cross", m_scene.Ribbon.m_word2Text.text );
 		Assert.Equal( "Default", m_scene.Robot.m_uiAnimator.CurrentAnimation );
 		Assert.True( m_scene.DrawingArea.Enabled );
+	}
+
+	[Fact]
+	public void AWrongDrawingShowsTheGuessAndScoresNothing()
+	{
+		m_scene.PlayIntro();
+		m_scene.DrawAndWait( "triangle" );
+		GameScene.Fire( m_scene.Robot, "AnimEventCheckPrediction" );
+		Assert.Equal( "Triangle?", m_scene.Robot.m_guessText.text );
+		Assert.Equal( 0, m_scene.PlayerScore.GetScore() );
+		Assert.True( m_scene.DrawingArea.Enabled );
+	}
+
+	[Fact]
+	public void SingleWordModeIgnoresTheSecondWord()
+	{
+		DrawItGameSettingsManager.Instance.GetGameSettings().gameplay.singleWordOption = true;
+		m_scene.PlayIntro();
+		m_scene.DrawAndWait( "square" );
+		GameScene.Fire( m_scene.Robot, "AnimEventCheckPrediction" );
+		Assert.Equal( 0, m_scene.PlayerScore.GetScore() );
+
+		m_scene.DrawingArea.ClearDrawing();
+		m_scene.DrawAndWait( "circle" );
+		GameScene.Fire( m_scene.Robot, "AnimEventCheckPrediction" );
+		Assert.Equal( 1, m_scene.PlayerScore.GetScore() );
+		Assert.Equal( "RibbonSuccessSingle", m_scene.Ribbon.m_uiAnimator.CurrentAnimation );
+	}
+
+	[Fact]
+	public void OneInferenceRunsAtATimeAndOnlyTheLatestWaitingOneRunsNext()
+	{
+		m_scene.PlayIntro();
+		List<string> answers = new List<string>();
+		System.Action<List<DrawingGuess>> record = guesses => answers.Add( guesses[0].name );
+		GameEvents.DrawGuess += record;
+		foreach( string word in new[] { "circle", "square", "triangle" } )
+		{
+			m_scene.DrawingArea.ClearDrawing();
+			m_scene.Draw( word );
+			m_scene.DrawingArea.OnProcessDrawing();
+		}
+		Engine.Frame();
+		Assert.Equal( new[] { "circle" }, answers );
+		Engine.Run( 0.5f );
+		GameEvents.DrawGuess -= record;
+		Assert.Equal( "triangle", answers[1] );
+		Assert.DoesNotContain( "square", answers );
+	}
+
+	[Fact]
+	public void StrokesWhileDrawingIsDisabledAreIgnored()
+	{
+		Engine.Frame();
+		m_scene.DrawAndWait( "square" );
+		Assert.Null( m_scene.Robot.m_guessText.text );
+		Assert.Empty( Field<System.Collections.IList>( m_scene.DrawingArea, "m_strokes" ) );
 	}
 }
