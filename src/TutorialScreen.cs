@@ -55,6 +55,7 @@ public class TutorialScreen : UI.Screen
 		MonoSingleton<AdsManager>.Instance.EnableBannerAds(m_bannersEnabled);
 
 		SaveDataManager.SetBool("COMPLETED_FTUE", true);
+		TutorialManager.CompleteTutorial();
 
 		DrawItScreenManager.ReplaceAllScreens(DrawItScreenManager.Screen.FINDING_PLAYERS_SCREEN);
 		Dispatcher.SendEvent("tutorial_played");
