@@ -67,16 +67,25 @@ public static class Program
 		GameScene.Fire( scene.TimeUp, "AnimEventTriggerResults" );
 
 		ResultsScreen results = UnityEngine.Object.FindObjectOfType<ResultsScreen>();
-		Console.WriteLine( "Results (name, points, coins, bonus):" );
-		Console.WriteLine( "  " + results.m_firstPlaceName.text + ", " + results.m_firstPlacePoints.text + ", " + results.m_firstPlaceCoins.text + ", " + results.m_firstPlaceBonus.text );
-		Console.WriteLine( "  " + results.m_secondPlaceName.text + ", " + results.m_secondPlacePoints.text + ", " + results.m_secondPlaceCoins.text + ", " + results.m_secondPlaceBonus.text );
-		Console.WriteLine( "  " + results.m_thirdPlaceName.text + ", " + results.m_thirdPlacePoints.text + ", " + results.m_thirdPlaceCoins.text + ", " + results.m_thirdPlaceBonus.text );
-		Console.WriteLine( "  " + results.m_forthPlaceName.text + ", " + results.m_forthPlacePoints.text + ", " + results.m_forthPlaceCoins.text + ", " + results.m_forthPlaceBonus.text );
+		Console.WriteLine( "Results (name points coins bonus):" );
+		foreach( string row in ResultsRows( results ) )
+		{
+			Console.WriteLine( "  " + row );
+		}
 		Console.WriteLine( "Coins earned: " + results.m_playerEarnings.text );
 		GameScene.Fire( results, "AnimEventAwardXP" );
 		Engine.Run( DrawItGameSettingsManager.Instance.GetGameSettings().levelCompleteSettings.continueButtonDelay );
 		results.OnContinuePressed();
 		Console.WriteLine( "Continue pressed: coins: " + BankManager.Instance.GetCurrencyBalance( "coin" ) + ", XP level: " + XPManager.Instance.GetLevel() + ", screen: " + DrawItScreenManager.CurrentScreen );
+	}
+
+	/// <summary>
+	/// The results screen's four rows, first place first: name, points, coins and bonus.
+	/// </summary>
+	public static string[] ResultsRows( ResultsScreen results )
+	{
+		return new[] { "first", "second", "third", "forth" }.Select( place => string.Join( " ", new[] { "Name", "Points", "Coins", "Bonus" }
+			.Select( column => ( (UnityEngine.UI.Text)typeof( ResultsScreen ).GetField( "m_" + place + "Place" + column ).GetValue( results ) ).text ) ) ).ToArray();
 	}
 
 	private static string Words( GameScene scene )

@@ -31,7 +31,7 @@ public class ResultsTests : EngineTest
 		GameScene.Fire( scene.TimeUp, "AnimEventTriggerResults" );
 		ResultsScreen results = Object.FindObjectOfType<ResultsScreen>();
 		Assert.False( scene.Screen );
-		Assert.Equal( new[] { "Me 1 45 +30", "Bot 0 30 +20", "Bot 0 20 +10", "Bot 0 10 +0" }, Rows( results ) );
+		Assert.Equal( new[] { "Me 1 45 +30", "Bot 0 30 +20", "Bot 0 20 +10", "Bot 0 10 +0" }, Program.ResultsRows( results ) );
 
 		results.OnContinuePressed();
 		Assert.Equal( 45, Bank( "coin" ) );
@@ -47,12 +47,12 @@ public class ResultsTests : EngineTest
 		level.scoreScalar = 2f;
 		level.positionScore = new[] { 20, 12, 6, 2 };
 		ResultsScreen results = Open( 50, 50, 30, 10 );
-		Assert.Equal( new[] { "A 50 110 +20", "Me 50 94 +12", "B 30 62 +6", "C 10 34 +2" }, Rows( results ) );
+		Assert.Equal( new[] { "A 50 110 +20", "Me 50 94 +12", "B 30 62 +6", "C 10 34 +2" }, Program.ResultsRows( results ) );
 		Assert.Equal( "94", results.m_playerEarnings.text );
 		Assert.Null( AudioManager.Instance.GetPlaying( -1 ) );
 
 		results = Open( 51, 50, 30, 10 );
-		Assert.Equal( new[] { "Me 51 111 +20", "A 50 94 +12", "B 30 62 +6", "C 10 34 +2" }, Rows( results ) );
+		Assert.Equal( new[] { "Me 51 111 +20", "A 50 94 +12", "B 30 62 +6", "C 10 34 +2" }, Program.ResultsRows( results ) );
 		Assert.Equal( AudioClips.FANFARE, AudioManager.Instance.GetPlaying( -1 ) );
 	}
 
@@ -167,12 +167,6 @@ public class ResultsTests : EngineTest
 		GameScores.ai3Name = "C";
 		DrawItScreenManager.ReplaceAllScreens( DrawItScreenManager.Screen.RESULTS_SCREEN );
 		return Object.FindObjectOfType<ResultsScreen>();
-	}
-
-	private static string[] Rows( ResultsScreen results )
-	{
-		return new[] { "first", "second", "third", "forth" }.Select( p => string.Join( " ",
-			new[] { "Name", "Points", "Coins", "Bonus" }.Select( f => Field<Text>( results, "m_" + p + "Place" + f ).text ) ) ).ToArray();
 	}
 
 	private static GameSettings Settings()
