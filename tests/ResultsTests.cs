@@ -8,7 +8,6 @@ using Kanga;
 using Kanga.Market;
 using UI;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using GameSettings = DrawItServerObject.DrawItGameSettings;
 
