@@ -68,6 +68,7 @@ public class Ribbon : MonoBehaviour
 
     private void HandleTriggerSkipWord()
     {
+		m_canRecieveGuesses = false;
 		DrawItServerObject.DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
 		if(gameSettings.gameplay.singleWordOption)
 		{
@@ -159,8 +160,8 @@ public class Ribbon : MonoBehaviour
 
     private void HandleRobotSays(string guess)
     {
-        // Closed on the first match, so repeated robot guesses cannot fire success twice for one
-        // word. Reopened only by AnimEventCanDrawAgain.
+        // Closed on the first match or a skip, so repeated robot guesses cannot fire success for
+        // a word that has already left. Reopened only by AnimEventCanDrawAgain.
         if (m_canRecieveGuesses)
         {
 	        DrawItServerObject.DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();

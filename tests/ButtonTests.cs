@@ -66,6 +66,14 @@ public class ButtonTests : EngineTest
 		m_scene.NextWords();
 		Assert.Equal( "Triangle", m_scene.Ribbon.m_word1Text.text );
 		Assert.True( m_scene.DrawingArea.Enabled );
+
+		m_scene.Draw( "triangle" );
+		Engine.Run( 0.1f );
+		m_scene.Canvas.OnSkipPressed();
+		Engine.Run( UIAnimator.CLIP_LENGTH );
+		GameScene.Fire( m_scene.Robot, "AnimEventCheckPrediction" );
+		Assert.Equal( "RibbonSkipped", m_scene.Ribbon.m_uiAnimator.CurrentAnimation );
+		Assert.Equal( 0, m_scene.PlayerScore.GetScore() );
 	}
 
 	[Fact]
