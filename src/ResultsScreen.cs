@@ -398,13 +398,13 @@ public class ResultsScreen : UI.Screen
 
     public void WatchVideoForSkipsCallback(AdsManager.VideoResult result)
     {
+        // The round's coins are given for any ad result, the skips only for a finished ad.
         if(result != AdsManager.VideoResult.Finished)
         {
-            
+            AwardCoins();
         }
         else
         {
-            // On this path coins are given only here, and only for a finished ad.
             AwardSkips();
             AwardCoins();
 

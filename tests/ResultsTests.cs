@@ -88,11 +88,11 @@ public class ResultsTests : EngineTest
 		Assert.Equal( 0, Bank( "coin" ) );
 		Engine.Run( AdsManager.AD_DURATION );
 		Assert.Equal( finished, Bank( "skip" ) );
-		Assert.Equal( 90 * finished, Bank( "coin" ) );
+		Assert.Equal( 90, Bank( "coin" ) );
 		Assert.Equal( 0, SaveDataManager.GetInt( "SKIPS_PASSED" ) );
 		Assert.Equal( DrawItScreenManager.Screen.START_SCREEN, DrawItScreenManager.CurrentScreen );
 
-		MutationHistoryManager.Instance.DoBankTransaction( "coin", -90 * finished, "test" );
+		MutationHistoryManager.Instance.DoBankTransaction( "coin", -90, "test" );
 		Open( 10, 0, 0, 0 ).OnExtraCoinsPressed();
 		Assert.Equal( 90, Bank( "coin" ) );
 		Assert.Equal( DrawItScreenManager.Screen.RESULTS_SCREEN, DrawItScreenManager.CurrentScreen );
