@@ -1,7 +1,5 @@
 using System;
 using Core.Ads;
-using Kanga;
-using Kanga.Market;
 using UI;
 using UnityEngine;
 using Xunit;
@@ -18,16 +16,6 @@ public class ButtonTests : EngineTest
 		GameScene.CreateConnector();
 		m_scene = GameScene.Build();
 		m_scene.PlayIntro();
-	}
-
-	private static int Balance( string currency )
-	{
-		return BankManager.Instance.GetCurrencyBalance( currency );
-	}
-
-	private static void Give( string currency, int amount )
-	{
-		MutationHistoryManager.Instance.DoBankTransaction( currency, amount, "test" );
 	}
 
 	[Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Reflection;
 using Core.Analytics;
+using Kanga;
+using Kanga.Market;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +25,16 @@ public abstract class EngineTest : IDisposable
 	public void Dispose()
 	{
 		Engine.DestroyAll();
+	}
+
+	protected static int Balance( string currency )
+	{
+		return BankManager.Instance.GetCurrencyBalance( currency );
+	}
+
+	protected static void Give( string currency, int amount )
+	{
+		MutationHistoryManager.Instance.DoBankTransaction( currency, amount, "test" );
 	}
 
 	/// <summary>

@@ -4,8 +4,6 @@ using Core.Analytics;
 using Core.Audio;
 using Core.Utils;
 using Core.XP;
-using Kanga;
-using Kanga.Market;
 using UI;
 using UnityEngine;
 using Xunit;
@@ -33,7 +31,7 @@ public class ResultsTests : EngineTest
 		Assert.Equal( new[] { "Me 1 45 +30", "Bot 0 30 +20", "Bot 0 20 +10", "Bot 0 10 +0" }, Program.ResultsRows( results ) );
 
 		results.OnContinuePressed();
-		Assert.Equal( 45, Bank( "coin" ) );
+		Assert.Equal( 45, Balance( "coin" ) );
 		Assert.Equal( DrawItScreenManager.Screen.START_SCREEN, DrawItScreenManager.CurrentScreen );
 		Assert.Null( Object.FindObjectOfType<ResultsScreen>() );
 	}
@@ -58,7 +56,7 @@ public class ResultsTests : EngineTest
 	[Fact]
 	public void SkipOfferGrowsAfterDeclinesAndDoubleCoinsShowsAboveTheThreshold()
 	{
-		MutationHistoryManager.Instance.DoBankTransaction( "skip", 1, "test" );
+		Give( "skip", 1 );
 		foreach( int skips in new[] { 1, 1, 1, 3, 1 } )
 		{
 			ResultsScreen offer = Open( 1, 0, 0, 0 );
@@ -69,7 +67,7 @@ public class ResultsTests : EngineTest
 		}
 		Assert.Equal( 2, SaveDataManager.GetInt( "SKIPS_PASSED" ) );
 
-		MutationHistoryManager.Instance.DoBankTransaction( "skip", 1, "test" );
+		Give( "skip", 1 );
 		ResultsScreen results = Open( 1, 0, 0, 0 );
 		Assert.False( results.m_skipsOfferButtonObject.activeSelf );
 		Assert.True( results.m_doubleOfferButtonObject.activeSelf );
@@ -85,19 +83,19 @@ public class ResultsTests : EngineTest
 		AdsManager.Instance.m_adAvailable = true;
 		AdsManager.Instance.m_videoResult = result;
 		Open( 10, 0, 0, 0 ).OnExtraSkipsPressed();
-		Assert.Equal( 0, Bank( "coin" ) );
+		Assert.Equal( 0, Balance( "coin" ) );
 		Engine.Run( AdsManager.AD_DURATION );
-		Assert.Equal( finished, Bank( "skip" ) );
-		Assert.Equal( 90, Bank( "coin" ) );
+		Assert.Equal( finished, Balance( "skip" ) );
+		Assert.Equal( 90, Balance( "coin" ) );
 		Assert.Equal( 0, SaveDataManager.GetInt( "SKIPS_PASSED" ) );
 		Assert.Equal( DrawItScreenManager.Screen.START_SCREEN, DrawItScreenManager.CurrentScreen );
 
-		MutationHistoryManager.Instance.DoBankTransaction( "coin", -90, "test" );
+		Give( "coin", -90 );
 		Open( 10, 0, 0, 0 ).OnExtraCoinsPressed();
-		Assert.Equal( 90, Bank( "coin" ) );
+		Assert.Equal( 90, Balance( "coin" ) );
 		Assert.Equal( DrawItScreenManager.Screen.RESULTS_SCREEN, DrawItScreenManager.CurrentScreen );
 		Engine.Run( AdsManager.AD_DURATION );
-		Assert.Equal( 90 + 90 * finished, Bank( "coin" ) );
+		Assert.Equal( 90 + 90 * finished, Balance( "coin" ) );
 		Assert.Equal( DrawItScreenManager.Screen.START_SCREEN, DrawItScreenManager.CurrentScreen );
 	}
 
@@ -171,10 +169,5 @@ public class ResultsTests : EngineTest
 	private static GameSettings Settings()
 	{
 		return DrawItGameSettingsManager.Instance.GetGameSettings();
-	}
-
-	private static int Bank( string currency )
-	{
-		return BankManager.Instance.GetCurrencyBalance( currency );
 	}
 }
