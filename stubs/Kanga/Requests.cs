@@ -1,6 +1,7 @@
 // Stand-in for the company framework's request layer (KangaRequests). The game's server is not
 // rebuilt: Server answers at once, inside QueueRequest, each endpoint from the JSON document
-// Server/<endpoint>.json beside the program, and keeps the answers of requests cached to disk.
+// Server/<endpoint>.json beside the program, and keeps in memory the answers of requests marked
+// cacheToDisk.
 using System;
 using System.Collections;
 using System.Collections.Generic;
