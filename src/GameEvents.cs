@@ -36,7 +36,7 @@ public static class GameEvents
 		GameStarted?.Invoke();
 	}
 
-	public static void SendNextWordStartedStarted()
+	public static void SendNextWordStarted()
 	{
 		NextWordStarted?.Invoke();
 	}
@@ -76,7 +76,7 @@ public static class GameEvents
 		PlayerScoreGiven?.Invoke( score );
 	}
 
-	public static void SendRobotSaysStarted( string guess )
+	public static void SendRobotSays( string guess )
 	{
 		RobotSays?.Invoke( guess );
 	}

@@ -155,7 +155,7 @@ public class Ribbon : MonoBehaviour
     {
         m_canRecieveGuesses = true;
         HapticFeedbackManager.LIGHT_IMPACT_HAPTIC.Trigger(false);
-        GameEvents.SendNextWordStartedStarted();
+        GameEvents.SendNextWordStarted();
     }
 
     private void HandleRobotSays(string guess)

@@ -127,7 +127,7 @@ public class RobotGuesser : MonoBehaviour
         {
             // m_lastGuess is set whenever the predict animation was started from HandleDrawGuess.
             // m_wasCorrectGuess reflects the most recent prediction handled.
-            GameEvents.SendRobotSaysStarted(m_lastGuess.name);
+            GameEvents.SendRobotSays(m_lastGuess.name);
 
             if(m_wasCorrectGuess)
             {
