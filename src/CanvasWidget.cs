@@ -50,7 +50,7 @@ public class CanvasWidget : MonoBehaviour
 	private UIAnimator m_animator;
 	private bool m_drawingEnabled = true;
 	private bool m_newPaint;
-	private bool m_drawinPendingToEvaluate;
+	private bool m_drawingPendingToEvaluate;
 	private float m_evaluationTimer;
 	private Coroutine m_skipbuttonFlash;
 	private PopupPausedAfterSoftReset m_pausePopUp;
@@ -124,7 +124,7 @@ public class CanvasWidget : MonoBehaviour
 	
 	private void GameEvents_FinishedStroke()
 	{
-		m_drawinPendingToEvaluate = true;
+		m_drawingPendingToEvaluate = true;
 		m_evaluationTimer = EVALUATION_TIME;
 
 		MonoSingleton<AudioManager>.Instance.Stop(3);
@@ -177,12 +177,12 @@ public class CanvasWidget : MonoBehaviour
 	
 	private void Update()
 	{
-		if( m_drawinPendingToEvaluate )
+		if( m_drawingPendingToEvaluate )
 		{
 			m_evaluationTimer -= Time.deltaTime;
 			if( m_evaluationTimer <= 0f )
 			{
-				m_drawinPendingToEvaluate = false;
+				m_drawingPendingToEvaluate = false;
 				m_drawingArea.OnProcessDrawing();
 			}
 		}

@@ -151,19 +151,19 @@ public class OpponentManager : BaseBehaviour
         var AIToUse = new List<DrawItGameSettings.AISettings.AIControl>();
 
         int randomChanceOfWorseAI = GetRandomChanceOfWorseAI();
-        int randomChanceOfbetterAI = GetRandomChanceOfBetterAI();
+        int randomChanceOfBetterAI = GetRandomChanceOfBetterAI();
 
         int rand;
 
         // GAMES_PLAYED is incremented by the results screen; until it reaches the threshold, every
         // opponent comes from the normal range.
-        bool playerHasPlayEnoughGames = SaveDataManager.GetInt("GAMES_PLAYED", 0) >= NumberOfGamesNeededForRandomChance();
+        bool playerHasPlayedEnoughGames = SaveDataManager.GetInt("GAMES_PLAYED", 0) >= NumberOfGamesNeededForRandomChance();
         for (int i = 0; i < NUMBER_OF_OPPONENTS; i++)
         {
             // Range(int, int) excludes the upper bound, giving 0..100 (101 values), so a chance of
             // 50 is 50/101.
             rand = UnityEngine.Random.Range(0, 101);
-            if (rand < randomChanceOfWorseAI && playerHasPlayEnoughGames)
+            if (rand < randomChanceOfWorseAI && playerHasPlayedEnoughGames)
             {
                 aIForLevel.Add(GetRandomControl(0, minScore));
             }
@@ -172,7 +172,7 @@ public class OpponentManager : BaseBehaviour
                 // Rolled only when the worse roll failed, so the better chance applies to what is
                 // left: with 20 and 50, about 0.8 × 0.5 of opponents are better.
                 rand = UnityEngine.Random.Range(0, 101);
-                if (rand < randomChanceOfbetterAI && playerHasPlayEnoughGames)
+                if (rand < randomChanceOfBetterAI && playerHasPlayedEnoughGames)
                 {
                     // GetRandomControl clamps this upper bound to the last index.
                     aIForLevel.Add(GetRandomControl(maxScore, AISettingsLength));
@@ -200,19 +200,19 @@ public class OpponentManager : BaseBehaviour
 
         SetAIRandomCharacters();
     }
-    private class AIRandomCharactorSelection
+    private class AIRandomCharacterSelection
     {
         public float weight;
         public KangaObjects.InventoryItem inventoryItem;
 
-        public AIRandomCharactorSelection(float _weight, KangaObjects.InventoryItem _item)
+        public AIRandomCharacterSelection(float _weight, KangaObjects.InventoryItem _item)
         {
             weight = _weight;
             inventoryItem = _item;
         }
     }
 
-    private static int SortAIRandomCharacters(AIRandomCharactorSelection p1, AIRandomCharactorSelection p2)
+    private static int SortAIRandomCharacters(AIRandomCharacterSelection p1, AIRandomCharacterSelection p2)
     {
         return p1.weight.CompareTo(p2.weight);
     }
@@ -224,13 +224,13 @@ public class OpponentManager : BaseBehaviour
     /// </summary>
     private void SetAIRandomCharacters()
     {
-        var weightSelection = new List<AIRandomCharactorSelection>();
+        var weightSelection = new List<AIRandomCharacterSelection>();
 
         var allCharacters = InventoryItemManager.Instance.GetInventoryItemsByCategory("characters");
         foreach (var inventoryItem in allCharacters)
         {
             var rarity = InventoryItemManager.Instance.GetInventoryItemRarietyWithID(inventoryItem.itemRarityID);
-            weightSelection.Add(new AIRandomCharactorSelection(rarity.weight * UnityEngine.Random.value, inventoryItem));
+            weightSelection.Add(new AIRandomCharacterSelection(rarity.weight * UnityEngine.Random.value, inventoryItem));
         }
 
         weightSelection.Sort(SortAIRandomCharacters);

@@ -37,7 +37,7 @@ public class Ribbon : MonoBehaviour
     private DrawingDataParse.WordPair m_currentWordPair;
 
     private DrawingGuess m_machineThinksGuess;
-    private bool m_canRecieveGuesses = false;
+    private bool m_canReceiveGuesses = false;
 
     public void Awake()
     {
@@ -68,7 +68,7 @@ public class Ribbon : MonoBehaviour
 
     private void HandleTriggerSkipWord()
     {
-		m_canRecieveGuesses = false;
+		m_canReceiveGuesses = false;
 		DrawItServerObject.DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
 		if(gameSettings.gameplay.singleWordOption)
 		{
@@ -146,14 +146,14 @@ public class Ribbon : MonoBehaviour
     public void AnimEventGameStart()
     {
         // Guesses are ignored until the intro animation reaches this event.
-        m_canRecieveGuesses = true;
+        m_canReceiveGuesses = true;
         HapticFeedbackManager.LIGHT_IMPACT_HAPTIC.Trigger(false);
         GameEvents.SendGameStarted();
     }
 
     public void AnimEventCanDrawAgain()
     {
-        m_canRecieveGuesses = true;
+        m_canReceiveGuesses = true;
         HapticFeedbackManager.LIGHT_IMPACT_HAPTIC.Trigger(false);
         GameEvents.SendNextWordStarted();
     }
@@ -162,7 +162,7 @@ public class Ribbon : MonoBehaviour
     {
         // Closed on the first match or a skip, so repeated robot guesses cannot fire success for
         // a word that has already left. Reopened only by AnimEventCanDrawAgain.
-        if (m_canRecieveGuesses)
+        if (m_canReceiveGuesses)
         {
 	        DrawItServerObject.DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
         	if(gameSettings.gameplay.singleWordOption)
@@ -171,7 +171,7 @@ public class Ribbon : MonoBehaviour
 				// is still loaded.
 				if (guess.ToLower() == m_currentWordPair.word1.ToLower())
 				{
-					m_canRecieveGuesses = false;
+					m_canReceiveGuesses = false;
 					m_uiAnimator.PlayAnimation(ANIM_RIBBONSUCCESSSINGLE);
                     GameEvents.SendCorrectGuessEvent();
 				}
@@ -180,7 +180,7 @@ public class Ribbon : MonoBehaviour
 			{
 				if (guess.ToLower() == m_currentWordPair.word1.ToLower() || guess.ToLower() == m_currentWordPair.word2.ToLower())
 				{
-					m_canRecieveGuesses = false;
+					m_canReceiveGuesses = false;
 					m_uiAnimator.PlayAnimation(ANIM_RIBBONSUCCESS);
                     GameEvents.SendCorrectGuessEvent();
 				}
