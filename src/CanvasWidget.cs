@@ -248,19 +248,19 @@ public class CanvasWidget : MonoBehaviour
 			!AllowVideoRewardForSkip())
 		{
 			m_skipVideoIcon.SetActive(false);
-			m_currencyButtons.HideSkipTallyCount(true);
+			m_currencyButtons.ShowSkipTallyCount(true);
 		}
 		else
 		{
-			m_currencyButtons.HideSkipTallyCount(false);
+			m_currencyButtons.ShowSkipTallyCount(false);
 			m_skipVideoIcon.SetActive(true);	
 		}
 	}
 
 	private bool AllowVideoRewardForSkip()
 	{
-		var server = DrawItGameSettingsManager.Instance.GetGameSettings();
-		return server.gameplay.allowVideoRewardForSkip;
+		var settings = DrawItGameSettingsManager.Instance.GetGameSettings();
+		return settings.gameplay.allowVideoRewardForSkip;
 	}
 
 	public void OnSkipPressed()

@@ -88,7 +88,7 @@ public class CurrencyButtons : BaseBehaviour
 	/// <summary>
 	/// The argument goes straight to SetActive, so true makes the tally visible.
 	/// </summary>
-	public void HideSkipTallyCount(bool show)
+	public void ShowSkipTallyCount(bool show)
 	{
 		m_skipCurrencyValueText.gameObject.SetActive(show);
 		if(m_skipTallyHolder)

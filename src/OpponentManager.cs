@@ -253,7 +253,7 @@ public class OpponentManager : BaseBehaviour
             ai.StopDrawing();
         }
 
-        int playerCount = GameScores.playerScore;
+        int playerCoins = GameScores.playerScore;
 
         List<ResultsScreen.ScoreCont> scoreConts = new List<ResultsScreen.ScoreCont>();
         scoreConts.Add(new ResultsScreen.ScoreCont(GameScores.playerScore, SaveDataManager.GetString("PLAYER_NAME", string.Empty), true));
@@ -274,7 +274,7 @@ public class OpponentManager : BaseBehaviour
         // The position is 1-based (1..4), as GetScore and GetPosBonus expect.
         pos++;
 
-        playerCount = ResultsScreen.GetScore(pos, playerCount);
+        playerCoins = ResultsScreen.GetScore(pos, playerCoins);
         // Sends the raw round points, not the coin value, so the skill queue tracks points.
         GameEvents.SendPlayerScoreGiven(GameScores.playerScore);
     }
