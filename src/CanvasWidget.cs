@@ -169,8 +169,7 @@ public class CanvasWidget : MonoBehaviour
 		m_drawingArea.ClearDrawing();
 		m_timeUp.gameObject.SetActive( true );
 
-		int playerScore = m_scoreCounter.GetScore();
-		GameScores.playerScore = playerScore;
+		GameScores.playerScore = m_scoreCounter.GetScore();
 		// Stops OnApplicationPause from showing the pause pop-up after the game ends.
 		m_gameOver = true;
 	}

@@ -148,8 +148,6 @@ public class OpponentManager : BaseBehaviour
         int minScore = Mathf.Clamp(averageScore - GetMinSpreadForAI(), 0, AISettingsLength - 1);
         int maxScore = Mathf.Clamp(averageScore + GetMaxSpreadForAI(), 0, AISettingsLength - 1);
 
-        var AIToUse = new List<DrawItGameSettings.AISettings.AIControl>();
-
         int randomChanceOfWorseAI = GetRandomChanceOfWorseAI();
         int randomChanceOfBetterAI = GetRandomChanceOfBetterAI();
 
@@ -362,8 +360,7 @@ public class OpponentManager : BaseBehaviour
 
     private DrawItGameSettings GetSettings()
     {
-        DrawItGameSettings gameSettings = DrawItGameSettingsManager.Instance.GetGameSettings();
-        return gameSettings;
+        return DrawItGameSettingsManager.Instance.GetGameSettings();
     }
 
     /// <summary>

@@ -493,9 +493,7 @@ public class ResultsScreen : UI.Screen
 
         var param = new List<Param>();
         // Milliseconds to whole seconds, e.g. 90500 becomes 90.
-        double time = (double)gameSettings.gameplay.gameDuration / 1000;
-
-        param.Add(new Param("time", (int)time));
+        param.Add(new Param("time", gameSettings.gameplay.gameDuration / 1000));
         param.Add(new Param("word_choice", gameSettings.gameplay.singleWordOption ? 1 : 2));
         param.Add(new Param("score", GameScores.playerScore));
         param.Add(new Param("skips_used", GameScreen.ANALYTICS_SKIPS_USED));
