@@ -127,8 +127,8 @@ public class ButtonTests : EngineTest
 		Assert.Equal( "1", tally.text );
 		Assert.Equal( "7", Field<UnityEngine.UI.Text>( m_scene.CurrencyButtons, "m_coinsText" ).text );
 
-		DrawItGameSettingsManager.Instance.GetGameSettings().gameplay.allowVideoRewardForSkip = false;
-		DrawItGameSettingsManager.Instance.GetGameSettings().gameplay.useRounds = true;
+		Settings().gameplay.allowVideoRewardForSkip = false;
+		Settings().gameplay.useRounds = true;
 		Give( "skip", -1 );
 		Assert.False( icon.activeSelf );
 		Assert.False( m_scene.SkipButton.activeSelf );
@@ -146,7 +146,7 @@ public class ButtonTests : EngineTest
 	[Fact]
 	public void TheSkipFlashPlaysEachIntervalFromEachWordUntilAGuessOrGameOver()
 	{
-		DrawItGameSettingsManager.Instance.GetGameSettings().gameplay.skipFlashTimer = 1500;
+		Settings().gameplay.skipFlashTimer = 1500;
 		UIAnimator skipAnimator = m_scene.SkipButton.GetComponent<UIAnimator>();
 		GameScene.Fire( m_scene.Ribbon, "AnimEventCanDrawAgain" );
 		Engine.Run( 1.4f );

@@ -49,7 +49,7 @@ public class DrawingTests : EngineTest
 	[Fact]
 	public void SingleWordModeIgnoresTheSecondWord()
 	{
-		DrawItGameSettingsManager.Instance.GetGameSettings().gameplay.singleWordOption = true;
+		Settings().gameplay.singleWordOption = true;
 		m_scene.PlayIntro();
 		m_scene.DrawAndWait( "square" );
 		GameScene.Fire( m_scene.Robot, "AnimEventCheckPrediction" );

@@ -37,6 +37,11 @@ public abstract class EngineTest : IDisposable
 		MutationHistoryManager.Instance.DoBankTransaction( currency, amount, "test" );
 	}
 
+	protected static DrawItServerObject.DrawItGameSettings Settings()
+	{
+		return DrawItGameSettingsManager.Instance.GetGameSettings();
+	}
+
 	/// <summary>
 	/// A serialized field, as the scene holds it.
 	/// </summary>

@@ -11,14 +11,14 @@ using AIControl = DrawItServerObject.DrawItGameSettings.AISettings.AIControl;
 /// </summary>
 public class OpponentTests : EngineTest
 {
-	private static DrawItServerObject.DrawItGameSettings.AISettings Ai => DrawItGameSettingsManager.Instance.GetGameSettings().aiSettings;
+	private static DrawItServerObject.DrawItGameSettings.AISettings Ai => Settings().aiSettings;
 
 	[Fact]
 	public void OpponentsScoreStopAtGameOverAndThePlayersPointsAreQueued()
 	{
 		GameScores.playerScore = 5;
 		GameScene.CreateConnector();
-		DrawItGameSettingsManager.Instance.GetGameSettings().gameplay.gameDuration = 3000;
+		Settings().gameplay.gameDuration = 3000;
 		Ai.aIControls = Enumerable.Repeat( new AIControl( 500, 500 ), 10 ).ToArray();
 		GameScene scene = GameScene.Build();
 		scene.PlayIntro();

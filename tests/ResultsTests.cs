@@ -165,9 +165,4 @@ public class ResultsTests : EngineTest
 		DrawItScreenManager.ReplaceAllScreens( DrawItScreenManager.Screen.RESULTS_SCREEN );
 		return Object.FindObjectOfType<ResultsScreen>();
 	}
-
-	private static GameSettings Settings()
-	{
-		return DrawItGameSettingsManager.Instance.GetGameSettings();
-	}
 }

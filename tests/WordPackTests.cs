@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Kanga;
 using KangaRequests;
 using UnityEngine;
 using Xunit;
@@ -28,7 +27,7 @@ public class WordPackTests : EngineTest
 		Assert.Equal( new[] { "cross", "line" }, WordsManager.Instance.GetPack( "pack_lines" ).constantNames );
 		Assert.Equal( "triangle", DrawingDataParse.Instance.GetWordPair( 1 ).word1 );
 
-		MutationHistoryManager.Instance.DoBankTransaction( "pack_lines", 1, "x" );
+		Give( "pack_lines", 1 );
 		int owned = 0, total = 0;
 		WordPacksScreen.GetWordPacksOwnedAndTotal( ref owned, ref total );
 		Assert.Equal( 1, owned );
